@@ -1,0 +1,19 @@
+using Belmera.Common.Events;
+using Belmera.Game.Level;
+
+namespace Belmera.Game.LevelObject.Components.VisibilityArea
+{
+    /// <summary>
+    /// Event raised for a visibility area component; the subtype says what happened and the target
+    /// is the area that raised it.
+    /// </summary>
+    public class VisibilityAreComponentEvent : BaseEvent<VisibilityAreComponentEventType, VisibilityAreaComponent>
+    {
+        public VisibilityAreComponentEvent(VisibilityAreComponentEventType eventSubtype,
+            VisibilityAreaComponent target)
+        {
+            EventSubtype = eventSubtype;
+            Target = target;
+        }
+    }
+}
