@@ -89,7 +89,7 @@ namespace Belmera.Game.UI
             // path end.
             foreach (WorkWaypoint workWaypoint in workWaypoints)
             {
-                startPoint = Road.Road.Instance.GetWaypointContainingTags(workWaypoint, waypointComponent.PossibleWayTags, waypointComponent.BaseTags, checkPositionHit: true);
+                startPoint = Road.Road.Instance.GetWaypointContainingTags(workWaypoint, waypointComponent.PossibleWayTags, waypointComponent.BaseTags, allowBlocked: true);
                 endPoint = workWaypoint;
                 if (startPoint != null)
                     break;
@@ -97,9 +97,9 @@ namespace Belmera.Game.UI
             if (startPoint == null)
                 yield break;
             var fullPath = new Stack<IWaypoint>();
-            // With addBlockerPoint set, the path keeps the blocking point so drawing can switch
-            // icons at it.
-            Road.Road.Instance.GetDistanceAndFillPath(startPoint, endPoint, waypointComponent.PossibleWayTags, ref fullPath, addBlockerPoint: true);
+            // With allowBlocked set, the search crosses blockers and the path keeps the blocking
+            // point, so drawing can switch icons at it.
+            Road.Road.Instance.GetDistanceAndFillPath(startPoint, endPoint, waypointComponent.PossibleWayTags, ref fullPath, allowBlocked: true);
             if (fullPath.Count == 0)
                 yield break;
             var pathPosition = fullPath.Peek().Position;

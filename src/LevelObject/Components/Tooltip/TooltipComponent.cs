@@ -1,6 +1,4 @@
-using Belmera.Common.Bundle;
 using Belmera.Common.Events;
-using Belmera.Game.UI.Windows;
 using Belmera.Utils;
 using Belmera.Utils.Singleton;
 using UnityEngine;

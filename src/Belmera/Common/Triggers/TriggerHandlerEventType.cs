@@ -1,0 +1,9 @@
+namespace Belmera.Common.Triggers
+{
+    public enum TriggerHandlerEventType
+    {
+        TriggerHandlerStart,
+        TriggerHandlerUpdate,
+        TriggerHandlerComplete
+    }
+}

@@ -1,0 +1,12 @@
+namespace Belmera.Utils
+{
+    public enum ValueComparerType
+    {
+        Equal,
+        NotEqual,
+        Less,
+        LessOrEqual,
+        Greater,
+        GreaterOrEqual
+    }
+}

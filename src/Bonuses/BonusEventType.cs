@@ -1,0 +1,8 @@
+namespace Belmera.Game.Bonuses
+{
+    public enum BonusEventType
+    {
+        Added,
+        Removed
+    }
+}

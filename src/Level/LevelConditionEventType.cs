@@ -1,0 +1,9 @@
+namespace Belmera.Game.Level
+{
+    public enum LevelConditionEventType
+    {
+        Update,
+        Complete,
+        CancelComplete
+    }
+}

@@ -1,0 +1,8 @@
+namespace Belmera.Game.Level
+{
+    public enum LevelEventType
+    {
+        Start,
+        Complete
+    }
+}

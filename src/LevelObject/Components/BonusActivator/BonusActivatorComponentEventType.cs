@@ -1,0 +1,8 @@
+namespace Belmera.Game.LevelObject.Components.BonusActivator
+{
+    public enum BonusActivatorComponentEventType
+    {
+        BonusesActivated,
+        BonusesDeactivated
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.BonusActivator
+{
+    public enum BonusActivatorComponentStateType
+    {
+        Active
+    }
+}

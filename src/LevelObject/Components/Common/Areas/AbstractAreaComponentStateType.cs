@@ -1,0 +1,9 @@
+namespace Belmera.Game.LevelObject.Components.Common.Areas
+{
+    public enum AbstractAreaComponentStateType
+    {
+        AllObjects,
+        AllObjectsInsideArea,
+        AllObjectsOutsideArea
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.Common.Waypoints
+{
+    public enum AbstractWaypointsComponentStateType
+    {
+        AnyOfThem
+    }
+}

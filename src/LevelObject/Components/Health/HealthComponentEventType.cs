@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.Health
+{
+    public enum HealthComponentEventType
+    {
+        HealthChanged
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.HealthArea
+{
+    public enum HealthAreaComponentEventType
+    {
+        Modified
+    }
+}

@@ -1,0 +1,8 @@
+namespace Belmera.Game.LevelObject.Components.LevelResourceLimitModifier
+{
+    public enum LevelResourceLimitModifierComponentStateType
+    {
+        OnlyWhenActive,
+        Permanent
+    }
+}

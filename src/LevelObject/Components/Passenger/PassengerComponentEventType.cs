@@ -1,0 +1,10 @@
+namespace Belmera.Game.LevelObject.Components.Passenger
+{
+    public enum PassengerComponentEventType
+    {
+        TransportArrived,
+        LandingFailed,
+        ExitFromTransport,
+        PassengerMoved
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.Passenger
+{
+    public enum PassengerComponentStateType
+    {
+        WaitingForTransport
+    }
+}

@@ -1,0 +1,9 @@
+namespace Belmera.Game.LevelObject.Components.Passenger
+{
+    public enum PassengerExitPointType
+    {
+        TransportLandingPoint,
+        RoadPointWithTag,
+        WithoutChange
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.TaskCostModifier
+{
+    public enum TaskCostModifierComponentEventType
+    {
+        Modified
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.Tooltip
+{
+    public enum TooltipComponentStateType
+    {
+        Shown
+    }
+}

@@ -1,0 +1,9 @@
+namespace Belmera.Game.LevelObject.Components.Transport
+{
+    public enum TransportComponentStateType
+    {
+        Landing,
+        Transporting,
+        Unloading
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.UIElementsPositions
+{
+    public enum UIElementsPositionsComponentStateType
+    {
+        Placed
+    }
+}

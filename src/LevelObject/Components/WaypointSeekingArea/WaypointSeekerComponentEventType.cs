@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.WaypointSeekingArea
+{
+    public enum WaypointSeekerComponentEventType
+    {
+        WaypointFound
+    }
+}

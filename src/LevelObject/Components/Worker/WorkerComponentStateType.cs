@@ -1,0 +1,7 @@
+namespace Belmera.Game.LevelObject.Components.Worker
+{
+    public enum WorkerComponentStateType
+    {
+        Active
+    }
+}

@@ -1,0 +1,10 @@
+using Belmera.Common.Triggers;
+
+namespace Belmera.Game.LevelObject
+{
+    public interface ITriggerWithLevelObject
+    {
+        TriggerWithLevelObjectType TargetType { get; }
+        ITriggerHandler GetHandler(LevelObject levelObject);
+    }
+}

@@ -1,0 +1,8 @@
+namespace Belmera.Game.LevelObject
+{
+    public enum LevelObjectEventType
+    {
+        StateChanged,
+        Disabled
+    }
+}

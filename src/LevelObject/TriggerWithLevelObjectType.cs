@@ -1,0 +1,10 @@
+namespace Belmera.Game.LevelObject
+{
+    public enum TriggerWithLevelObjectType
+    {
+        Any,
+        TriggerOwner,
+        LevelObjectWithTags,
+        Deprecated
+    }
+}

@@ -1,0 +1,7 @@
+namespace Belmera.Game.Resources
+{
+    public enum ResourceValueEventType
+    {
+        CountChanged
+    }
+}

@@ -1,0 +1,8 @@
+namespace Belmera.Game.Road
+{
+    public enum WaypointEventType
+    {
+        WaypointAdded,
+        WaypointRemoved
+    }
+}

@@ -1,0 +1,9 @@
+namespace Belmera.Game.TaskManagement
+{
+    public enum TaskManagerEventType
+    {
+        TaskQueued,
+        TaskComplete,
+        TaskCancelled
+    }
+}

@@ -1,0 +1,10 @@
+namespace Belmera.Game.TaskManagement
+{
+    public enum TaskTargetType
+    {
+        TaskInitiator,
+        PreviousTaskTarget,
+        LevelObjectWithTags,
+        Deprecated
+    }
+}
