@@ -68,9 +68,9 @@ namespace Belmera.Game.TaskManagement
         {
             // The same initiator cannot queue the same task twice while the first one is still
             // pending.
-            foreach (TaskInQueue taskInQueue in _tasksQueue)
+            foreach (TaskInQueue queuedTask in _tasksQueue)
             {
-                if (taskInQueue.Initiator == taskInitiator && taskInQueue.Task == task)
+                if (queuedTask.Initiator == taskInitiator && queuedTask.Task == task)
                     return;
             }
 
