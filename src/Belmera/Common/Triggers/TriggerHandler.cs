@@ -30,6 +30,8 @@ namespace Belmera.Common.Triggers
         {
             CurrentCount = 0;
             IsComplete = false;
+            // A restart without Stop (as a cancelable level condition does) must not listen twice.
+            SceneSingleton<EventManager>.Instance.RemoveEventListener<TEvent>(OnEvent);
             SceneSingleton<EventManager>.Instance.AddEventListener<TEvent>(OnEvent);
         }
 
