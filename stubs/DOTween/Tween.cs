@@ -22,16 +22,6 @@ namespace DG.Tweening
         {
         }
 
-        public bool IsPlaying()
-        {
-            return Active && Playing;
-        }
-
-        public bool IsActive()
-        {
-            return Active;
-        }
-
         // Advances by dt; returns true once at the end, with the time left over past the end.
         internal virtual bool Advance(double dt, out double leftover)
         {

@@ -33,8 +33,6 @@ namespace UnityEngine
             get => _type;
             set => _type = value;
         }
-
-        public int nameHash => Animator.StringToHash(_name);
     }
 
     public class Animator : Behaviour

@@ -128,10 +128,5 @@ namespace UnityEngine
                 CoroutineScheduler.Stop(routine);
             }
         }
-
-        public void StopAllCoroutines()
-        {
-            CoroutineScheduler.StopAll(this);
-        }
     }
 }

@@ -21,11 +21,6 @@ namespace UnityEngine
         {
             Console.Error.WriteLine("Error: " + message);
         }
-
-        public static void LogException(Exception exception)
-        {
-            Console.Error.WriteLine(exception);
-        }
     }
 
     public static class Application

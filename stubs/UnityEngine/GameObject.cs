@@ -22,14 +22,6 @@ namespace UnityEngine
             Scene.GameObjects.Add(this);
         }
 
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (var type in components)
-            {
-                AddComponent(type);
-            }
-        }
-
         public Transform transform { get; }
 
         public bool activeSelf => _activeSelf;

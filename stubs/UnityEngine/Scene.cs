@@ -250,11 +250,6 @@ namespace UnityEngine
                 ExceptionDispatchInfo.Capture(e.InnerException).Throw();
                 throw;
             }
-            // A message written as a coroutine (IEnumerator Start) runs as one.
-            if (result is IEnumerator routine && target is MonoBehaviour behaviour)
-            {
-                behaviour.StartCoroutine(routine);
-            }
         }
     }
 }

@@ -7,13 +7,11 @@ namespace UnityEngine
 
         public static float time => (float)s_time;
 
-        public static double timeAsDouble => s_time;
+        internal static double timeAsDouble => s_time;
 
         public static float deltaTime { get; private set; }
 
         public static float timeScale { get; set; } = 1f;
-
-        public static int frameCount => EngineStandIn.Frame;
 
         internal static void Advance(float unscaledDeltaTime)
         {

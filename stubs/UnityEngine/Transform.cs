@@ -4,16 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [SerializeField]
         private Vector3 _localPosition;
 
         [SerializeField]
         private Quaternion _localRotation = Quaternion.identity;
-
-        [SerializeField]
-        private Vector3 _localScale = Vector3.one;
 
         private Transform _parent;
         internal readonly List<Transform> Children = new List<Transform>();
@@ -34,11 +31,6 @@ namespace UnityEngine
             set => _localRotation = value;
         }
 
-        public Vector3 localScale
-        {
-            get => _localScale;
-            set => _localScale = value;
-        }
 
         public Vector3 position
         {
@@ -58,13 +50,6 @@ namespace UnityEngine
         {
             get => _parent;
             set => SetParent(value, true);
-        }
-
-        public int childCount => Children.Count;
-
-        public Transform GetChild(int index)
-        {
-            return Children[index];
         }
 
         public Vector3 TransformPoint(Vector3 point)
@@ -115,11 +100,6 @@ namespace UnityEngine
             {
                 p.Children.Add(this);
             }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return Children.ToArray().GetEnumerator();
         }
     }
 }
