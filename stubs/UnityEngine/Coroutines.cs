@@ -28,8 +28,7 @@ namespace UnityEngine
         {
             NextFrame,
             Seconds,
-            EndOfFrame,
-            Nested
+            EndOfFrame
         }
 
         internal readonly MonoBehaviour Owner;
@@ -38,7 +37,6 @@ namespace UnityEngine
         internal WaitMode Mode;
         internal int ResumeFrame;
         internal double ResumeTime;
-        internal Coroutine WaitingFor;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -135,8 +133,6 @@ namespace UnityEngine
                 case Coroutine.WaitMode.Seconds:
                     return EngineStandIn.Frame >= coroutine.ResumeFrame
                         && Time.timeAsDouble + TimeTolerance >= coroutine.ResumeTime;
-                case Coroutine.WaitMode.Nested:
-                    return coroutine.WaitingFor.IsFinished;
                 default:
                     return false;
             }
@@ -145,59 +141,39 @@ namespace UnityEngine
         // Runs the routine up to its next yield and records what it waits for.
         private static void Step(Coroutine coroutine)
         {
-            while (true)
+            bool moved;
+            try
             {
-                bool moved;
-                try
-                {
-                    moved = coroutine.Routine.MoveNext();
-                }
-                catch
-                {
-                    coroutine.IsFinished = true;
-                    throw;
-                }
-                if (!moved || coroutine.IsFinished)
-                {
-                    coroutine.IsFinished = true;
+                moved = coroutine.Routine.MoveNext();
+            }
+            catch
+            {
+                coroutine.IsFinished = true;
+                throw;
+            }
+            if (!moved || coroutine.IsFinished)
+            {
+                coroutine.IsFinished = true;
+                return;
+            }
+            int nextFrame = EngineStandIn.Frame + 1;
+            switch (coroutine.Routine.Current)
+            {
+                case WaitForSeconds wait:
+                    coroutine.Mode = Coroutine.WaitMode.Seconds;
+                    coroutine.ResumeFrame = nextFrame;
+                    coroutine.ResumeTime = Time.timeAsDouble + wait.Seconds;
                     return;
-                }
-                int nextFrame = EngineStandIn.Frame + 1;
-                switch (coroutine.Routine.Current)
-                {
-                    case WaitForSeconds wait:
-                        coroutine.Mode = Coroutine.WaitMode.Seconds;
-                        coroutine.ResumeFrame = nextFrame;
-                        coroutine.ResumeTime = Time.timeAsDouble + wait.Seconds;
-                        return;
-                    case WaitForEndOfFrame _:
-                        coroutine.Mode = Coroutine.WaitMode.EndOfFrame;
-                        coroutine.ResumeFrame = EngineStandIn.InFrame && !EngineStandIn.InEndOfFrame
-                            ? EngineStandIn.Frame
-                            : nextFrame;
-                        return;
-                    case Coroutine nested:
-                        if (nested.IsFinished)
-                        {
-                            continue;
-                        }
-                        coroutine.Mode = Coroutine.WaitMode.Nested;
-                        coroutine.WaitingFor = nested;
-                        return;
-                    case IEnumerator routine:
-                        var child = Start(coroutine.Owner, routine);
-                        if (child.IsFinished)
-                        {
-                            continue;
-                        }
-                        coroutine.Mode = Coroutine.WaitMode.Nested;
-                        coroutine.WaitingFor = child;
-                        return;
-                    default:
-                        coroutine.Mode = Coroutine.WaitMode.NextFrame;
-                        coroutine.ResumeFrame = nextFrame;
-                        return;
-                }
+                case WaitForEndOfFrame _:
+                    coroutine.Mode = Coroutine.WaitMode.EndOfFrame;
+                    coroutine.ResumeFrame = EngineStandIn.InFrame && !EngineStandIn.InEndOfFrame
+                        ? EngineStandIn.Frame
+                        : nextFrame;
+                    return;
+                default:
+                    coroutine.Mode = Coroutine.WaitMode.NextFrame;
+                    coroutine.ResumeFrame = nextFrame;
+                    return;
             }
         }
     }

@@ -9,10 +9,6 @@ namespace UnityEngine
         internal readonly List<Component> Components = new List<Component>();
         private bool _activeSelf = true;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -106,18 +102,6 @@ namespace UnityEngine
             return default;
         }
 
-        public Component GetComponent(Type type)
-        {
-            foreach (var component in Components)
-            {
-                if (type.IsInstanceOfType(component) && !component.IsDestroyed)
-                {
-                    return component;
-                }
-            }
-            return null;
-        }
-
         public T[] GetComponents<T>()
         {
             var result = new List<T>();
@@ -149,12 +133,6 @@ namespace UnityEngine
             var result = new List<T>();
             CollectInChildren(this, includeInactive, result);
             return result.ToArray();
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            var all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : default;
         }
 
         private static void CollectInChildren<T>(GameObject gameObject, bool includeInactive, List<T> result)

@@ -68,39 +68,14 @@ namespace UnityEngine
             return !IsNull(o);
         }
 
-        public static Object Instantiate(Object original)
-        {
-            return Instantiate(original, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
+        // Copies a game object with its children.
+        public static GameObject Instantiate(GameObject original, Transform parent = null)
         {
             if (IsNull(original))
             {
                 throw new ArgumentException("The Object you want to instantiate is null.");
             }
-            switch (original)
-            {
-                case GameObject gameObject:
-                    return Cloner.CloneGameObject(gameObject, parent, out _);
-                case Component component:
-                    Cloner.CloneGameObject(component.gameObject, parent, out var map);
-                    return map[component];
-                case ScriptableObject scriptableObject:
-                    return Cloner.CloneScriptableObject(scriptableObject);
-                default:
-                    throw new ArgumentException("Cannot instantiate " + original.GetType().Name + ".");
-            }
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Instantiate((Object)original, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent);
+            return Cloner.CloneGameObject(original, parent);
         }
 
         public static void Destroy(Object obj)

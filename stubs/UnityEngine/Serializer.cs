@@ -246,9 +246,9 @@ namespace UnityEngine
     // Builds the copies made by Object.Instantiate.
     internal static class Cloner
     {
-        public static GameObject CloneGameObject(GameObject original, Transform parent, out Dictionary<Object, Object> map)
+        public static GameObject CloneGameObject(GameObject original, Transform parent)
         {
-            map = new Dictionary<Object, Object>();
+            var map = new Dictionary<Object, Object>();
             var clone = CloneStructure(original, map);
             clone.SetActiveRaw(false);
             foreach (var pair in map)
@@ -287,18 +287,6 @@ namespace UnityEngine
                 var childClone = CloneStructure(child.gameObject, map);
                 childClone.transform.SetParentRaw(clone.transform);
             }
-            return clone;
-        }
-
-        public static ScriptableObject CloneScriptableObject(ScriptableObject original)
-        {
-            var clone = (ScriptableObject)Serializer.CreateEmpty(original.GetType());
-            var map = new Dictionary<Object, Object> { { original, clone } };
-            Serializer.CopyFields(original, clone, map);
-            Serializer.FillNullFields(clone);
-            clone.name = original.name + "(Clone)";
-            Messages.Send(clone, "Awake");
-            Messages.Send(clone, "OnEnable");
             return clone;
         }
     }
