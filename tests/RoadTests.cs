@@ -136,6 +136,23 @@ namespace Belmera.Game.Tests
         }
 
         [Fact]
+        public void MovedPointStaysOnTheRoadFoundByItsTagAndAPointIsNoDistanceFromItself()
+        {
+            var road = BuildStraightRoad(5);
+            var runner = BuildRunner(new Vector3(4, 0), RunnerState(RunnerStateType.TaggedWaypoint, "Go", ("_targetWaypointTags", Tags("base"))));
+            Tick(0.02f);
+            SetField(runner.Waypoint, "_tags", Tags("road", "cart"));
+            Run(0.5f);
+
+            Assert.InRange(runner.transform.position.x, 2.5f, 3.5f);
+            Assert.True(Road.WaypointIsOnRoad(runner.Waypoint));
+            Assert.Same(runner.Waypoint, Road.GetWaypointContainingTags(road[0], Tags("road"), Tags("cart")));
+            var path = new List<IWaypoint>();
+            Assert.Equal(0f, Distance(road[1], road[1], path));
+            Assert.Equal(new IWaypoint[] { road[1] }, path);
+        }
+
+        [Fact]
         public void LookupsFindTheNearestTaggedPointThePathNearestAndRandomOpenReachableOnes()
         {
             // Shop 2 is nearest by road, shop 4 in a straight line, and shop 5 is cut off.

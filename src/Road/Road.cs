@@ -322,9 +322,10 @@ namespace Belmera.Game.Road
                 }
             }
 
-            // RemoveWaypoint also takes the point out of _waypoints, and it is not added back
-            // here. It also dispatches WaypointRemoved before WaypointAdded.
+            // RemoveWaypoint also takes the point out of _waypoints, so it is added back here. It
+            // also dispatches WaypointRemoved before WaypointAdded.
             RemoveWaypoint(waypoint);
+            _waypoints.Add(waypoint);
             AddWaypointAfterBestMatchingPointsFound(waypoint);
 
             if (_eventManager == null)
@@ -583,10 +584,12 @@ namespace Belmera.Game.Road
                 return float.MaxValue;
             }
 
-            // When the start sits on the segment between endPoint and its predecessor, and that
-            // predecessor is one of the start's neighbors, the route is shortened to the straight
-            // hop from start to end. The 0.1 tolerance matches WaypointObject's ToleranceRadius.
-            var isBlockerIntersectingEndPoint = startPoint.Neighbors.Contains(_dijkstraPointOrigin[endPoint]);
+            // When the start is not the end, sits on the segment between endPoint and its
+            // predecessor, and that predecessor is one of the start's neighbors, the route is
+            // shortened to the straight hop from start to end. The 0.1 tolerance matches
+            // WaypointObject's ToleranceRadius.
+            var isBlockerIntersectingEndPoint = startPoint != endPoint &&
+                                                startPoint.Neighbors.Contains(_dijkstraPointOrigin[endPoint]);
             if (isBlockerIntersectingEndPoint)
             {
                 var projectedPoint = GeometryUtils.ProjectPointOnLineSegment(_dijkstraPointOrigin[endPoint].Position,
