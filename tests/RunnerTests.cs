@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Belmera.Common.Events;
 using Belmera.Game.Bonuses.LevelObjectBonuses.Speed;
+using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Runner;
 using Belmera.Game.Resources;
 using UnityEngine;
@@ -135,6 +136,23 @@ namespace Belmera.Game.Tests
             Assert.True(Vector3.Distance(target.Position, runner.transform.position) < 0.2f);
             Assert.Empty(backpackEvents);
             Assert.False(runner.BackpackIsEmpty);
+        }
+
+        [Fact]
+        public void RunChainedOnCompleteRunningReachesItsOwnTarget()
+        {
+            BuildRoad(Enumerable.Range(0, 5).Select(i => new Vector3(i, 0)).ToArray(), Enumerable.Range(1, 4).Select(i => (i - 1, i)).ToArray(),
+                i => i == 0 ? new[] { "road", "base" } : i == 4 ? new[] { "road", "market" } : new[] { "road" });
+            var runner = BuildRunner(new Vector3(2, 0), ToBase(),
+                RunnerState(RunnerStateType.TaggedWaypoint, "ToMarket", ("_targetWaypointTags", Tags("market"))));
+            runner.LevelObject.States.First().Transitions.Add(Transition(
+                Trigger<RunnerComponentTrigger>(EventType.CompleteRunning, 1, TriggerWithLevelObjectType.TriggerOwner), "ToMarket"));
+            Tick(0.02f);
+            Run(4f);
+
+            Assert.Equal("ToMarket", runner.LevelObject.CurrentStateName);
+            Assert.Equal(2, Of(runner).Count(t => t == EventType.CompleteRunning));
+            Assert.True(runner.transform.position.x > 3.8f);
         }
 
         // Units per second the runner moves over the next 0.4 s.

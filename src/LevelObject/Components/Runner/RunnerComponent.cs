@@ -306,6 +306,7 @@ namespace Belmera.Game.LevelObject.Components.Runner
         /// </summary>
         private void RunComplete()
         {
+            var completedTarget = TargetWaypoint;
             switch (CurrentState.StateType)
             {
                 case RunnerStateType.TaggedWaypoint:
@@ -325,7 +326,11 @@ namespace Belmera.Game.LevelObject.Components.Runner
                     throw new ArgumentOutOfRangeException();
             }
 
-            // Reset after the events so that listeners can still read both values.
+            // Reset after the events so that listeners can still read both values, unless a
+            // listener started a new run meanwhile.
+            if (TargetWaypoint != completedTarget)
+                return;
+
             LastReachedWaypoint = null;
             TargetWaypoint = null;
         }
