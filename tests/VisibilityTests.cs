@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Common.Areas;
 using Belmera.Game.LevelObject.Components.Visibility;
 using Belmera.Game.LevelObject.Components.VisibilityArea;
@@ -45,13 +46,30 @@ namespace Belmera.Game.Tests
             Assert.Equal(new[] { Invisible }, events.ConvertAll(e => e.EventSubtype));
         }
 
-        private static VisibilityComponent BuildSeen(Vector3 position)
+        [Fact]
+        public void AnObjectSwitchingStateOnTurningInvisibleLeavesTheAreaWhole()
         {
+            var thief = BuildSeen(Vector3.zero, State("On", null, Transition(
+                Trigger<VisibilityComponentTrigger>(Invisible, 1, TriggerWithLevelObjectType.TriggerOwner), "Hiding")), State("Hiding"));
+            var guard = BuildSeen(new Vector3(-1, 0));
+            Tick(0.02f);
+            BuildArea(new Vector3(0.5f, 0), VisibilityAreaEffect.Hide);
+            Tick(0.02f);
+
+            Assert.Equal("Hiding", thief.LevelObject.CurrentStateName);
+            Assert.False(thief.Visible);
+            Assert.False(guard.Visible);
+        }
+
+        // Visible in "On", or in each of the given states, the first one starting.
+        private static VisibilityComponent BuildSeen(Vector3 position, params LevelObjectState[] states)
+        {
+            states = states.Length > 0 ? states : new[] { State("On") };
             return Build("Seen", position, gameObject =>
             {
-                SetField(AddLevelObject(gameObject, "On", State("On")), "_tags", Tags("unit"));
+                SetField(AddLevelObject(gameObject, states[0].Name, states), "_tags", Tags("unit"));
                 AddWithStates<VisibilityComponent, VisibilityComponentState>(gameObject,
-                    ComponentState<VisibilityComponentState>(VisibilityComponentStateType.Visible, new[] { "On" }));
+                    ComponentState<VisibilityComponentState>(VisibilityComponentStateType.Visible, System.Array.ConvertAll(states, state => state.Name)));
             }).GetComponent<VisibilityComponent>();
         }
 

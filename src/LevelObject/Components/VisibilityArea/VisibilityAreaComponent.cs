@@ -60,7 +60,8 @@ namespace Belmera.Game.LevelObject.Components.VisibilityArea
 			_lastAffectedComponents.Clear();
 
 			_lastAffectedComponents.UnionWith(AffectedComponents);
-			foreach (VisibilityComponent visibilityComponent in _lastAffectedComponents)
+			// A copy, since AddArea's event may switch a state and so update the set again.
+			foreach (VisibilityComponent visibilityComponent in new List<VisibilityComponent>(_lastAffectedComponents))
 			{
 				visibilityComponent.AddArea(this);
 			}
