@@ -60,8 +60,31 @@ namespace Belmera.Game.Tests
                 LevelConditionEventType.Update, LevelConditionEventType.Complete, LevelConditionEventType.Update,
                 LevelConditionEventType.CancelComplete, LevelConditionEventType.Update, LevelConditionEventType.Complete
             }, conditionEvents.FindAll(e => e.Target == queued).ConvertAll(e => e.EventSubtype));
-            // Progress restarts from zero once the condition is complete.
-            Assert.Equal(0, queued.CurrentCount);
+            // Progress is kept once the condition is complete.
+            Assert.Equal(1, queued.CurrentCount);
+        }
+
+        [Fact]
+        public void ConditionNeedingTwoEventsStaysCompleteOnFurtherOnes()
+        {
+            var queued = Condition<CancelableLevelCondition>(TaskManagerEventType.TaskQueued, ("_neededCount", 2));
+            var completed = Condition<LevelCondition>(TaskManagerEventType.TaskComplete);
+            SetField(Level, "_levelConditions", new List<LevelCondition> { completed });
+            SetField(Level, "_cancelableLevelConditions", new List<CancelableLevelCondition> { queued });
+            var site = Site();
+            var tasks = Record<TaskInQueueEvent>();
+            var conditionEvents = Record<LevelConditionEvent>();
+            Tick(0.02f);
+
+            for (var i = 0; i < 3; i++)
+            {
+                TaskManager.Instance.AddTask(site, TaskAsset());
+            }
+
+            Assert.True(queued.IsComplete);
+            Assert.DoesNotContain(LevelConditionEventType.CancelComplete, conditionEvents.ConvertAll(e => e.EventSubtype));
+            TaskManager.Instance.CompleteTask(tasks[0].Target);
+            Assert.True(Level.Complete);
         }
 
         /// <summary>

@@ -79,9 +79,8 @@ namespace Belmera.Game.Level
                 IsComplete = true;
                 SceneSingleton<EventManager>.Instance.DispatchEvent(new LevelConditionEvent(LevelConditionEventType.Complete, this));
 
-                // After completing, progress restarts from 0 and the cancel trigger is armed; one
-                // cancel then drops CurrentCount below NeededCount and reverts completion.
-                _currentCount = 0;
+                // After completing, progress is kept and the cancel trigger is armed; only cancels
+                // that drop CurrentCount below NeededCount revert completion.
                 if(_cancelTriggerHandler != null)
                     _cancelTriggerHandler.Start();
             }
