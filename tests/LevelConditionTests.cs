@@ -39,12 +39,9 @@ namespace Belmera.Game.Tests
             var queued = Condition<CancelableLevelCondition>(TaskManagerEventType.TaskQueued, ("_possibleTasks", new List<Task> { _task }));
             SetField(queued, "_cancelTrigger", Trigger<TaskTrigger>(TaskManagerEventType.TaskCancelled));
             var completed = Condition<LevelCondition>(TaskManagerEventType.TaskComplete);
-            SetField(Level, "_levelConditions", new List<LevelCondition> { completed });
-            SetField(Level, "_cancelableLevelConditions", new List<CancelableLevelCondition> { queued });
-            var site = Site();
             var tasks = Record<TaskInQueueEvent>();
             var conditionEvents = Record<LevelConditionEvent>();
-            Tick(0.02f);
+            var site = Start(completed, queued);
 
             TaskManager.Instance.AddTask(site, _task);
             TaskManager.Instance.CancelTask(tasks[0].Target);
@@ -69,12 +66,8 @@ namespace Belmera.Game.Tests
         {
             var queued = Condition<CancelableLevelCondition>(TaskManagerEventType.TaskQueued, ("_neededCount", 2));
             var completed = Condition<LevelCondition>(TaskManagerEventType.TaskComplete);
-            SetField(Level, "_levelConditions", new List<LevelCondition> { completed });
-            SetField(Level, "_cancelableLevelConditions", new List<CancelableLevelCondition> { queued });
-            var site = Site();
             var tasks = Record<TaskInQueueEvent>();
-            var conditionEvents = Record<LevelConditionEvent>();
-            Tick(0.02f);
+            var site = Start(completed, queued);
 
             for (var i = 0; i < 3; i++)
             {
@@ -82,7 +75,7 @@ namespace Belmera.Game.Tests
             }
 
             Assert.True(queued.IsComplete);
-            Assert.DoesNotContain(LevelConditionEventType.CancelComplete, conditionEvents.ConvertAll(e => e.EventSubtype));
+            Assert.Equal(3, queued.CurrentCount);
             TaskManager.Instance.CompleteTask(tasks[0].Target);
             Assert.True(Level.Complete);
         }
@@ -93,6 +86,19 @@ namespace Belmera.Game.Tests
         private static T Condition<T>(TaskManagerEventType eventType, params (string Name, object Value)[] triggerFields) where T : LevelCondition
         {
             return Create<T>(("_trigger", Trigger<TaskTrigger>(eventType, 1, default, triggerFields)));
+        }
+
+        /// <summary>
+        /// Starts the level with the plain condition and the cancelable one, beside a site to
+        /// queue tasks at.
+        /// </summary>
+        private LevelObject.LevelObject Start(LevelCondition condition, CancelableLevelCondition cancelable)
+        {
+            SetField(Level, "_levelConditions", new List<LevelCondition> { condition });
+            SetField(Level, "_cancelableLevelConditions", new List<CancelableLevelCondition> { cancelable });
+            var site = Site();
+            Tick(0.02f);
+            return site;
         }
 
         private static LevelObject.LevelObject Site()
