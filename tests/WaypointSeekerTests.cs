@@ -1,4 +1,5 @@
 using System.Linq;
+using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.WaypointSeekingArea;
 using UnityEngine;
 using Xunit;
@@ -42,6 +43,20 @@ namespace Belmera.Game.Tests
             seeker.LevelObject.CurrentStateName = "Done";
             BuildPoint(1, 2, "water");
             Assert.Single(found);
+        }
+
+        [Fact]
+        public void SeekerFindingItsPointAtLoadSwitchesStateAtOnce()
+        {
+            BuildPoint(1, 2, "water");
+            var seeker = BuildSeeker(new Vector3(0, 2), 0, new Vector3(1, 0));
+            seeker.LevelObject.States.First().Transitions.Add(Transition(Trigger<WaypointSeekerComponentTrigger>(
+                WaypointSeekerComponentEventType.WaypointFound, 1, TriggerWithLevelObjectType.TriggerOwner), "Done"));
+            var changes = Record<LevelObjectEvent>();
+            Tick(0.02f);
+
+            Assert.Equal("Done", seeker.LevelObject.CurrentStateName);
+            Assert.Single(changes, e => e.Target == seeker.LevelObject);
         }
 
         [Fact]

@@ -34,6 +34,11 @@ namespace Belmera.Game.LevelObject
 
         private bool _started;
 
+        /// <summary>
+        /// Counts switches, so a switch can tell that a transition switched the object again.
+        /// </summary>
+        private int _switchCount;
+
         public int PrefabId => _prefabId;
         public int InstanceId => _instanceId;
         public ITagCollection TagCollection => _tags;
@@ -84,8 +89,14 @@ namespace Belmera.Game.LevelObject
             EventManager.Instance?.DispatchEvent(new LevelObjectEvent(LevelObjectEventType.Disabled, this));
         }
 
+        /// <summary>
+        /// The new state's transitions are armed before the components complete their activation,
+        /// so they hear what the components report on entering it. A transition taken meanwhile
+        /// ends this switch.
+        /// </summary>
         private void SwitchState(string stateName)
         {
+            var switchNumber = ++_switchCount;
             LeaveState();
             CurrentState = _states.Find(state => state.Name == stateName);
 
@@ -95,17 +106,21 @@ namespace Belmera.Game.LevelObject
                 component.Activate(stateName);
             }
 
-            foreach (var component in components)
-            {
-                component.CompleteActivation();
-            }
-
             if (CurrentState != null)
             {
                 foreach (var transition in CurrentState.Transitions)
                 {
                     transition.SetupTriggerHandler(this);
                     transition.Active = true;
+                }
+            }
+
+            foreach (var component in components)
+            {
+                component.CompleteActivation();
+                if (_switchCount != switchNumber)
+                {
+                    return;
                 }
             }
 
