@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.Common.Areas;
 using Belmera.Game.LevelObject.Components.Visibility;
@@ -69,7 +70,7 @@ namespace Belmera.Game.Tests
             {
                 SetField(AddLevelObject(gameObject, states[0].Name, states), "_tags", Tags("unit"));
                 AddWithStates<VisibilityComponent, VisibilityComponentState>(gameObject,
-                    ComponentState<VisibilityComponentState>(VisibilityComponentStateType.Visible, System.Array.ConvertAll(states, state => state.Name)));
+                    ComponentState<VisibilityComponentState>(VisibilityComponentStateType.Visible, states.Select(state => state.Name).ToArray()));
             }).GetComponent<VisibilityComponent>();
         }
 
