@@ -48,10 +48,12 @@ namespace Belmera.Game.Tests
         }
 
         [Fact]
-        public void AnObjectSwitchingStateOnTurningInvisibleLeavesTheAreaWhole()
+        public void AnObjectSwitchingStateOnTurningInvisibleOrVisibleLeavesTheAreaWhole()
         {
             var thief = BuildSeen(Vector3.zero, State("On", null, Transition(
-                Trigger<VisibilityComponentTrigger>(Invisible, 1, TriggerWithLevelObjectType.TriggerOwner), "Hiding")), State("Hiding"));
+                Trigger<VisibilityComponentTrigger>(Invisible, 1, TriggerWithLevelObjectType.TriggerOwner), "Hiding")), State("Hiding"),
+                State("Surfacing", null, Transition(Trigger<VisibilityComponentTrigger>(Visible, 1, TriggerWithLevelObjectType.TriggerOwner), "Up")),
+                State("Up"));
             var guard = BuildSeen(new Vector3(-1, 0));
             Tick(0.02f);
             BuildArea(new Vector3(0.5f, 0), VisibilityAreaEffect.Hide);
@@ -59,6 +61,12 @@ namespace Belmera.Game.Tests
 
             Assert.Equal("Hiding", thief.LevelObject.CurrentStateName);
             Assert.False(thief.Visible);
+            Assert.False(guard.Visible);
+
+            thief.transform.position = new Vector3(5, 0);
+            thief.LevelObject.CurrentStateName = "Surfacing";
+            Assert.Equal("Up", thief.LevelObject.CurrentStateName);
+            Assert.True(thief.Visible);
             Assert.False(guard.Visible);
         }
 

@@ -52,15 +52,16 @@ namespace Belmera.Game.LevelObject.Components.VisibilityArea
 		private void UpdateAffectedObjects()
 		{
 			// What remains after ExceptWith is only the components that are no longer covered.
+			// Both loops walk a copy, since the event of RemoveArea or AddArea may switch a state
+			// and so update the set again.
 			_lastAffectedComponents.ExceptWith(AffectedComponents);
-			foreach (VisibilityComponent visibilityComponent in _lastAffectedComponents)
+			foreach (VisibilityComponent visibilityComponent in new List<VisibilityComponent>(_lastAffectedComponents))
 			{
 				visibilityComponent.RemoveArea(this);
 			}
 			_lastAffectedComponents.Clear();
 
 			_lastAffectedComponents.UnionWith(AffectedComponents);
-			// A copy, since AddArea's event may switch a state and so update the set again.
 			foreach (VisibilityComponent visibilityComponent in new List<VisibilityComponent>(_lastAffectedComponents))
 			{
 				visibilityComponent.AddArea(this);
