@@ -67,18 +67,33 @@ namespace Belmera.Game.Tests
             Assert.Empty(Crates());
         }
 
+        [Fact]
+        public void ProducerPausedWhileItsInstanceIsDisabledGoesOnWaitingForItsNewOnes()
+        {
+            var factory = BuildProducer(BaseProducerComponentStateType.ContinuousProducing, 1);
+            Run(1.3f);
+            factory.CurrentStateName = "Paused";
+            Crates().Single().gameObject.SetActive(false);
+            factory.CurrentStateName = "Working";
+            Run(1.3f);
+
+            PrefabsCache.Instance.FreeCachedInstance(Crates().Single().GetComponent<CachablePrefab>());
+            Run(1.3f);
+            Assert.Single(Crates());
+        }
+
         // The active crates.
         private static List<LevelObject.LevelObject> Crates()
         {
             return Object.FindObjectsOfType<LevelObject.LevelObject>().Where(o => o.GetComponent<CachablePrefab>() != null).ToList();
         }
 
-        // Makes count crates a second at its waypoints one unit right and left of it.
-        private void BuildProducer(BaseProducerComponentStateType type, int count)
+        // Makes count crates a second at its waypoints one unit right and left of it, while "Working".
+        private LevelObject.LevelObject BuildProducer(BaseProducerComponentStateType type, int count)
         {
-            Build("Factory", new Vector3(5, 0), gameObject =>
+            return Build("Factory", new Vector3(5, 0), gameObject =>
             {
-                AddLevelObject(gameObject, "Working", State("Working"));
+                AddLevelObject(gameObject, "Working", State("Working"), State("Paused"));
                 var objects = Enumerable.Repeat(0, count)
                     .Select(_ => Create<ProducedObjectDescription>(("_producedObject", _prefab), ("_levelObjectStateName", "Ready"))).ToList();
                 AddWithStates<ObjectProducerComponent, ObjectProducerComponentState>(gameObject,
@@ -89,7 +104,7 @@ namespace Belmera.Game.Tests
                         {
                             Waypoint<ObjectProducerWaypoint>(new Vector3(1, 0)), Waypoint<ObjectProducerWaypoint>(new Vector3(-1, 0))
                         })));
-            });
+            }).GetComponent<LevelObject.LevelObject>();
         }
     }
 }

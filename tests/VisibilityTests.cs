@@ -44,7 +44,12 @@ namespace Belmera.Game.Tests
             BuildArea(new Vector3(1, 1), VisibilityAreaEffect.Hide);
             Tick(0.02f);
             Assert.False(covered.Visible);
-            Assert.Equal(new[] { Invisible }, events.ConvertAll(e => e.EventSubtype));
+
+            // Back under the show area, a state switch keeps the areas that cover the object.
+            show.LevelObject.CurrentStateName = "On";
+            covered.LevelObject.CurrentStateName = "On";
+            Assert.True(covered.Visible);
+            Assert.Equal(new[] { Invisible, Visible }, events.ConvertAll(e => e.EventSubtype));
         }
 
         [Fact]

@@ -81,11 +81,9 @@ namespace Belmera.Game.LevelObject.Components.Producer
 
         protected virtual void RefreshResultSpeedBonus()
         {
-            if (!string.IsNullOrEmpty(_animatorSpeedBonusParameter))
+            if (_animator != null && !string.IsNullOrEmpty(_animatorSpeedBonusParameter))
             {
-                // Looks up the Animator again instead of the cached one, so it fails if none is
-                // attached.
-                LevelObject.GetComponent<Animator>().SetFloat(
+                _animator.SetFloat(
                     AnimatorStringsHashesCache.GetStringHash(_animatorSpeedBonusParameter), _speedModifier);
             }
         }

@@ -278,8 +278,8 @@ namespace Belmera.Game.LevelObject.Components.Runner
                     _resultSpeedBonus *= bonus.SpeedModifier;
             }
 
-            if (!string.IsNullOrEmpty(_animatorSpeedBonusParameter))
-                LevelObject.GetComponent<Animator>().SetFloat(AnimatorStringsHashesCache.GetStringHash(_animatorSpeedBonusParameter), _resultSpeedBonus);
+            if (!string.IsNullOrEmpty(_animatorSpeedBonusParameter) && _animator != null)
+                _animator.SetFloat(AnimatorStringsHashesCache.GetStringHash(_animatorSpeedBonusParameter), _resultSpeedBonus);
         }
 
         /// <summary>
@@ -434,7 +434,7 @@ namespace Belmera.Game.LevelObject.Components.Runner
                         // Turn progress measured from the end of the tolerance range, in units of
                         // the current radius.
                         var progress = ((distanceToNextWaypoint - Waypoint.ToleranceRadius - nextWaypoint.ToleranceRadius) / (Waypoint.ToleranceRadius * 1f));
-                        availableNow = Vector3.Lerp(nextWaypoint.Position, nextNextWaypoint.Position, progress) - Waypoint.Position;
+                        availableNow = Vector3.Lerp(nextNextWaypoint.Position, nextWaypoint.Position, progress) - Waypoint.Position;
                     }
                 
                     if (_resetRotationPoint)

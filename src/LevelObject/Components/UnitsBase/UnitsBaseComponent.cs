@@ -105,9 +105,11 @@ namespace Belmera.Game.LevelObject.Components.UnitsBase
 				return;
 			}
 
-			_runnersOnBase.Add(runnerComponent);
-			// UnitArrived fires even if the runner was already in the set, so the count may stay
-			// the same.
+			// UnitArrived fires only for a runner not counted here yet.
+			if (!_runnersOnBase.Add(runnerComponent))
+			{
+				return;
+			}
 			SceneSingleton<EventManager>.Instance.DispatchEvent(new UnitsBaseComponentEvent(UnitsBaseComponentEventType.UnitArrived, this));
 		}
 	}

@@ -34,13 +34,13 @@ namespace Belmera.Game.LevelObject.Components.Visibility
 
         protected override void ActivateCurrentState()
         {
-            // Area membership is rebuilt on each state activation; stale areas from a previous
-            // state would otherwise keep affecting visibility.
-            _visibilityAreas.Clear();
         }
 
         protected override void OnActivationComplete()
         {
+            // The areas keep their membership up to date across states, so only the visibility
+            // is recomputed for the new state.
+            RefreshVisibility();
         }
 
         protected override void DeactivateCurrentState()

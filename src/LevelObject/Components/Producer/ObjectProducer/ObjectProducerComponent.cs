@@ -53,6 +53,8 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
 
             EventManager.Instance?.RemoveEventListener<BonusEvent>(OnBonusEvent);
             EventManager.Instance?.RemoveEventListener<LevelObjectEvent>(OnLevelObjectEvent);
+            // Their disabling is no longer heard, and reactivation starts a new cycle anyway.
+            _producedObjects.Clear();
         }
 
         private void OnBonusEvent(BonusEvent bonusEvent)
@@ -98,7 +100,11 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
         {
             base.StartProducing();
 
-            EventManager.Instance.DispatchEvent(new ObjectProducerEvent(ObjectProducerEventType.StartProduce, this));
+            // Before the level starts the base does not produce; the level Start event calls again.
+            if (Level.Level.Instance != null && Level.Level.Instance.Started)
+            {
+                EventManager.Instance.DispatchEvent(new ObjectProducerEvent(ObjectProducerEventType.StartProduce, this));
+            }
         }
 
         protected override void Produce()
