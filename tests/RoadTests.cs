@@ -76,6 +76,12 @@ namespace Belmera.Game.Tests
             Assert.True(Distance(road[0], road[4], path, true) < float.MaxValue);
             Assert.Equal(new[] { road[0], road[1], road[2], spliced, road[3], road[4] }, path);
 
+            // Moved along its segment, it stays spliced there and nothing is rebuilt.
+            blocker.transform.position = new Vector3(2.6f, 0.3f);
+            Road.UpdateWaypoint(spliced);
+            Assert.Single(events);
+            Assert.Equal(new IWaypoint[] { road[2], road[3] }, spliced.Neighbors.OrderBy(p => p.Position.x));
+
             blocker.CurrentStateName = "Open";
             path.Clear();
             Assert.Equal(4f, Distance(road[0], road[4], path), 3);
@@ -95,6 +101,12 @@ namespace Belmera.Game.Tests
             Assert.False(Road.WaypointIsOnRoad(road[2]));
             Assert.Equal(new IWaypoint[] { road[1], road[3] }, merged.Neighbors.OrderBy(p => p.Position.x));
             Assert.DoesNotContain(road[2], road[1].Neighbors.Concat(road[3].Neighbors));
+
+            // Moved within the merged point's radius, it keeps standing in for it.
+            blocker.transform.position = new Vector3(2.05f, 0.1f);
+            Road.UpdateWaypoint(merged);
+            Assert.False(Road.WaypointIsOnRoad(road[2]));
+            Assert.Equal(new IWaypoint[] { road[1], road[3] }, merged.Neighbors.OrderBy(p => p.Position.x));
 
             blocker.CurrentStateName = "Open";
             Assert.True(Road.WaypointIsOnRoad(road[2]));
@@ -150,6 +162,18 @@ namespace Belmera.Game.Tests
             var path = new List<IWaypoint>();
             Assert.Equal(0f, Distance(road[1], road[1], path));
             Assert.Equal(new IWaypoint[] { road[1] }, path);
+        }
+
+        [Fact]
+        public void APointWithNoRoadToJoinIsUpdatedAndGivesNoRandomTarget()
+        {
+            BuildBlocker(Vector3.zero, 0.1f);
+            Tick(0.02f);
+            var point = Road.GetNearestWaypoint(Vector3.zero);
+
+            Road.UpdateWaypoint(point);
+            Assert.True(Road.WaypointIsOnRoad(point));
+            Assert.True(System.Threading.Tasks.Task.Run(() => Assert.Null(Road.GetRandomWaypoint(point, Tags("road")))).Wait(5000));
         }
 
         [Fact]

@@ -53,7 +53,7 @@ namespace Belmera.Game.Tests
             var events = Of(runner);
             Assert.Equal(EventType.StartRunning, events.First());
             Assert.Equal(EventType.CompleteRunning, events.Last());
-            Assert.Equal(5, events.Count(t => t == EventType.WaypointReached));
+            Assert.Equal(4, events.Count(t => t == EventType.WaypointReached));
             Assert.Contains(EventType.Moved, events);
             Assert.True(runner.transform.position.x < 0.2f);
             Assert.Equal(3f, Level.GetResourceCount(_wood));

@@ -105,9 +105,11 @@ namespace Belmera.Game.Road
 
                 // A segment is every neighbor link from a candidate point. Each segment is
                 // therefore scanned once from each end, and both scans project to the same point.
-                foreach (var otherPoint in point.Neighbors)
+                // A link to the mover is no segment; a spliced mover stands in for the link it cut,
+                // so that segment is seen through it, to the mover's other neighbors.
+                foreach (var otherPoint in waypoint.HasWaypointsInRadius() ? point.Neighbors : point.Neighbors.Concat(waypoint.Neighbors))
                 {
-                    if (!otherPoint.ReplaceConnections)
+                    if (!otherPoint.ReplaceConnections || otherPoint == waypoint || otherPoint == point)
                     {
                         continue;
                     }
@@ -283,8 +285,8 @@ namespace Belmera.Game.Road
         }
 
         /// <summary>
-        /// Re-evaluates a moving point against its own current neighbors only, not the whole road.
-        /// Nothing is rebuilt when it still matches the same merge set or the same segment ends.
+        /// Re-evaluates a moving point against its own current neighbors and the points it merged
+        /// with only, not the whole road. Nothing is rebuilt when it still matches the same merge set or the same segment ends.
         /// WaypointAdded fires again after a rebuild.
         /// </summary>
         public void UpdateWaypoint(IWaypoint waypoint)
@@ -294,7 +296,7 @@ namespace Belmera.Game.Road
                 return;
             }
 
-            FillBestMatchingPoints(waypoint, waypoint.Neighbors);
+            FillBestMatchingPoints(waypoint, waypoint.Neighbors.Concat(waypoint.WaypointsInRadius));
 
             if (_bestMatchingPointsInRadius.Count > 0 &&
                 _bestMatchingPointsInRadius.SetEquals(waypoint.WaypointsInRadius))
@@ -302,18 +304,17 @@ namespace Belmera.Game.Road
                 return;
             }
 
-            // First() throws when the waypoint has no neighbors, so a moving point is expected to
-            // be linked already at this stage.
-            var waypoint1 = waypoint.Neighbors.First();
-            var waypoint2 = waypoint.Neighbors.Last();
+            // Both are null when the waypoint has no neighbors.
+            var waypoint1 = waypoint.Neighbors.FirstOrDefault();
+            var waypoint2 = waypoint.Neighbors.LastOrDefault();
 
             if (_bestMatchingPointsOutOfRadius.Count > 0)
             {
                 var waypoint3 = _bestMatchingPointsOutOfRadius.First();
-                var waypoint4 = _bestMatchingPointsOutOfRadius.Count > 1 ? _bestMatchingPointsOutOfRadius.Last() : null;
+                var waypoint4 = _bestMatchingPointsOutOfRadius.Count > 1 ? _bestMatchingPointsOutOfRadius.Last() : waypoint3;
 
-                // Same segment in either order. For a single end point, waypoint4 is null and only
-                // matches when the neighbor set has a single entry where First equals Last.
+                // Same segment in either order. For a single end point, waypoint4 is that point too,
+                // so it matches a neighbor set with that single entry, where First equals Last.
                 if (waypoint3 == waypoint1 && waypoint4 == waypoint2 ||
                     waypoint3 == waypoint2 && waypoint4 == waypoint1
                 )
@@ -432,11 +433,16 @@ namespace Belmera.Game.Road
 
         /// <summary>
         /// Picks at random until it finds an open, reachable point, and every try runs a full path
-        /// search. It never returns when no such point exists, or when _waypoints is empty.
+        /// search. It gives null when no such point exists, or when _waypoints is empty.
         /// </summary>
         public IWaypoint GetRandomWaypoint(IWaypoint startPosition, IReadOnlyCollection<string> withTags)
         {
             if (startPosition == null)
+            {
+                return null;
+            }
+
+            if (!_waypoints.Any(point => point.ReplaceConnections && !point.Blocker && HasPath(startPosition, point, withTags)))
             {
                 return null;
             }
@@ -725,7 +731,7 @@ namespace Belmera.Game.Road
                 return;
             }
 
-            if (_debugSelectedTagId < 0)
+            if (_debugAllTags == null || _debugSelectedTagId < 0 || _debugSelectedTagId >= _debugAllTags.Count)
             {
                 return;
             }

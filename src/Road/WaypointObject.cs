@@ -137,9 +137,9 @@ namespace Belmera.Game.Road
                     return;
                 }
 
-                // Each link is colored by the first tag both ends share. First() throws when the
-                // two ends share no tag.
-                Gizmos.color = ColorHash.GetHashColor(_tags.GetIntersection(point.Tags).First().GetHashCode().ToString());
+                // Each link is colored by the first tag both ends share, or by no tag when they
+                // share none.
+                Gizmos.color = ColorHash.GetHashColor(_tags.GetIntersection(point.Tags).FirstOrDefault()?.GetHashCode().ToString() ?? string.Empty);
                 Gizmos.DrawLine(transform.position, point.transform.position);
             }
 
