@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Belmera.Game.Bonuses;
 using Belmera.Game.LevelObject.Components.Worker;
 using Belmera.Game.Resources;
@@ -71,29 +72,35 @@ namespace Belmera.Game.Tests
         }
 
         [Fact]
-        public void ChainedTaskGoesToTheWorkersOfTheFinishedOne()
+        public void ChainedTasksGoToTheWorkersOfTheFinishedOnesEvenWhenTheyFinishTogether()
         {
             Level.ModifyResourceCount(_wood, 10);
             BuildStraightRoad(3);
-            var next = TaskAsset((_wood, 2), (_workers, 1));
-            var first = TaskAsset((_wood, 1), (_workers, 1));
+            var next = TaskAsset((_wood, 2), (_workers, 1), (_workers, 1));
+            var first = TaskAsset((_wood, 1), (_workers, 1), (_workers, 1));
             SetField(first, "_nextTask", next);
-            var site = BuildWorkSite("Site", new Vector3(2, 1), new List<Task> { first, next }, new Vector3(0, -0.5f));
-            var worker = BuildWorker("Worker", Vector3.zero, _workers).GetComponent<WorkerComponent>();
+            var plainNext = TaskAsset((_wood, 1));
+            var plain = TaskAsset((_wood, 1));
+            SetField(plain, "_nextTask", plainNext);
+            var site = BuildWorkSite("Site", new Vector3(2, 1), new List<Task> { first, next }, new Vector3(0, -0.5f), new Vector3(-1, -0.5f));
+            var other = BuildWorkSite("Other", new Vector3(0, 1), new List<Task> { plain, plainNext }, Vector3.zero);
+            var workers = new[] { BuildWorker("One", Vector3.zero, _workers), BuildWorker("Two", new Vector3(1, 0), _workers) };
             var queued = Record<TaskInQueueEvent>();
             Tick(0.02f);
             TaskManager.Instance.AddTask(site, first);
+            TaskManager.Instance.AddTask(other, plain);
             Run(2f);
 
             TaskManager.Instance.CompleteTask(queued[0].Target);
+            TaskManager.Instance.CompleteTask(queued[1].Target);
             Tick(0.02f);
 
-            // The carried worker gets the follow-up as it is queued, before any search.
-            var chained = queued[2].Target;
-            Assert.Same(next, chained.Task);
-            Assert.Equal(new[] { worker }, chained.Workers);
+            // The carried workers fill one slot each as the follow-up is queued, before any search.
+            var chained = queued.Single(q => q.Target.Task == next).Target;
+            Assert.Equal(workers.Select(w => w.GetComponent<WorkerComponent>()), chained.Workers.OrderBy(w => w.name));
             Assert.Empty(chained.WorkerCosts);
-            Assert.Equal(7f, Level.GetResourceCount(_wood));
+            Assert.Contains(queued, q => q.Target.Task == plainNext);
+            Assert.Equal(5f, Level.GetResourceCount(_wood));
         }
 
         [Fact]

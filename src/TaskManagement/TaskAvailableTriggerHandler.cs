@@ -14,7 +14,7 @@ namespace Belmera.Game.TaskManagement
     public class TaskAvailableTriggerHandler : ITriggerHandler
     {
         public int NeededCount => 1;
-        public int CurrentCount => 0;
+        public int CurrentCount => IsComplete ? 1 : 0;
         public bool IsComplete { get; private set; }
 
         private TaskAvailableTrigger _taskAvailableTrigger;

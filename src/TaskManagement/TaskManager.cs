@@ -102,7 +102,6 @@ namespace Belmera.Game.TaskManagement
             if (taskTarget == null)
                 return;
             var taskInQueue = new TaskInQueue(task, taskInitiator, taskTarget);
-            TaskCost workerTaskCost = null;
             
             _tasksQueue.Add(taskInQueue);
             EventManager.Instance.DispatchEvent(new TaskInQueueEvent(TaskManagerEventType.TaskQueued, taskInQueue));
@@ -113,6 +112,7 @@ namespace Belmera.Game.TaskManagement
                 return;
             foreach (var taskWorker in taskWorkers)
             {
+                TaskCost workerTaskCost = null;
                 foreach (var taskCost in taskInQueue.WorkerCosts)
                 {
                     if (!taskWorker.WorkerResource.CanActAS(taskCost.Resource))
@@ -125,13 +125,14 @@ namespace Belmera.Game.TaskManagement
                     
                     taskInQueue.Workers.Add(taskWorker);
                     taskWorker.StartTask(taskInQueue, nearestFreeWaypointWithDistance.Item1);
-                    // Only the last matched cost is kept, so a single cost slot is removed below
-                    // however many carried workers started.
+                    // Each carried worker fills the first cost slot it matches, removed below.
                     workerTaskCost = taskCost;
+                    break;
                 }
+                // When this worker matched no cost, this removes null, which leaves the list
+                // unchanged.
+                taskInQueue.WorkerCosts.Remove(workerTaskCost);
             }
-            // When no carried worker matched, this removes null, which leaves the list unchanged.
-            taskInQueue.WorkerCosts.Remove(workerTaskCost);
             
         }
 
@@ -166,12 +167,9 @@ namespace Belmera.Game.TaskManagement
             EventManager.Instance?.DispatchEvent(new TaskInQueueEvent(TaskManagerEventType.TaskComplete, taskInQueue));
             if (taskInQueue.Task.NextTask != null)
             {
-                // Only one deferred follow-up can be pending; a newer completion stops the older
-                // one before it adds its task.
-                if (_deferrendNextTaskCoroutine != null)
-                    StopCoroutine(_deferrendNextTaskCoroutine);
-                // The workers list is passed on so the same workers can carry on with the next
-                // task in the chain.
+                // Each completion defers its own follow-up, so completions in the same frame all
+                // add theirs. The workers list is passed on so the same workers can carry on with
+                // the next task in the chain.
                 _deferrendNextTaskCoroutine = StartCoroutine(AddDeferredNextTask(taskInQueue, taskInQueue.Workers));
             }
             _tasksQueue.Remove(taskInQueue);
