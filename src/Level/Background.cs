@@ -14,8 +14,11 @@ namespace Belmera.Game.Level
 
         private void OnEnable()
         {
-            // Adds a new collider on each enable, so repeated enables stack colliders.
-            gameObject.AddComponent<PolygonCollider2D>();
+            // Adds the collider on the first enable only, so repeated enables keep a single one.
+            if (GetComponent<PolygonCollider2D>() == null)
+            {
+                gameObject.AddComponent<PolygonCollider2D>();
+            }
         }
     }
 }

@@ -48,7 +48,7 @@ namespace Belmera.Game.Sorting
                 return -1 * compareResult;
             }
 
-            return -1 * compareResult;
+            return 0;
         }
 
         /// <summary>
