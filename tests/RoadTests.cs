@@ -165,7 +165,7 @@ namespace Belmera.Game.Tests
         }
 
         [Fact]
-        public void APointWithNoRoadToJoinIsUpdatedAndGivesNoRandomTarget()
+        public async System.Threading.Tasks.Task APointWithNoRoadToJoinIsUpdatedAndGivesNoRandomTarget()
         {
             BuildBlocker(Vector3.zero, 0.1f);
             Tick(0.02f);
@@ -173,7 +173,7 @@ namespace Belmera.Game.Tests
 
             Road.UpdateWaypoint(point);
             Assert.True(Road.WaypointIsOnRoad(point));
-            Assert.True(System.Threading.Tasks.Task.Run(() => Assert.Null(Road.GetRandomWaypoint(point, Tags("road")))).Wait(5000));
+            Assert.Null(await System.Threading.Tasks.Task.Run(() => Road.GetRandomWaypoint(point, Tags("road"))).WaitAsync(System.TimeSpan.FromSeconds(5)));
         }
 
         [Fact]
