@@ -286,8 +286,8 @@ namespace Belmera.Game.Road
 
         /// <summary>
         /// Re-evaluates a moving point against its own current neighbors and the points it merged
-        /// with only, not the whole road. Nothing is rebuilt when it still matches the same merge set or the same segment ends.
-        /// WaypointAdded fires again after a rebuild.
+        /// with only, not the whole road. Nothing is rebuilt when it still matches the same merge
+        /// set or the same segment ends. WaypointAdded fires again after a rebuild.
         /// </summary>
         public void UpdateWaypoint(IWaypoint waypoint)
         {
