@@ -27,7 +27,6 @@ namespace Belmera.Game.TaskManagement
         /// </summary>
         private List<TaskInQueue> _tasksQueue;
         private Coroutine _taskCoroutine;
-        private Coroutine _deferrendNextTaskCoroutine;
         
         protected override void Init()
         {
@@ -170,7 +169,7 @@ namespace Belmera.Game.TaskManagement
                 // Each completion defers its own follow-up, so completions in the same frame all
                 // add theirs. The workers list is passed on so the same workers can carry on with
                 // the next task in the chain.
-                _deferrendNextTaskCoroutine = StartCoroutine(AddDeferredNextTask(taskInQueue, taskInQueue.Workers));
+                StartCoroutine(AddDeferredNextTask(taskInQueue, taskInQueue.Workers));
             }
             _tasksQueue.Remove(taskInQueue);
         }
