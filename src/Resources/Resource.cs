@@ -12,7 +12,7 @@ namespace Belmera.Game.Resources
         [SerializeField]
         private List<Resource> _canActAs;
 
-        public bool CanActAS(Resource resource)
+        public bool CanActAs(Resource resource)
         {
             return resource == this || _canActAs.Contains(resource);
         }

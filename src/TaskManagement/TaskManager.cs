@@ -114,7 +114,7 @@ namespace Belmera.Game.TaskManagement
                 TaskCost workerTaskCost = null;
                 foreach (var taskCost in taskInQueue.WorkerCosts)
                 {
-                    if (!taskWorker.WorkerResource.CanActAS(taskCost.Resource))
+                    if (!taskWorker.WorkerResource.CanActAs(taskCost.Resource))
                         continue;
                     // The target must carry a WorkWaypointComponent, otherwise this call throws.
                     var nearestFreeWaypointWithDistance = taskInQueue.Target.GetComponent<WorkWaypointComponent>()
@@ -192,9 +192,9 @@ namespace Belmera.Game.TaskManagement
         {
             if (Level.Level.Instance == null)
                 return;
-            foreach (var workerCostResourceCount in taskInQueue.ResourceCosts)
+            foreach (var resourceCost in taskInQueue.ResourceCosts)
             {
-                Level.Level.Instance.ModifyResourceCount(workerCostResourceCount.Resource, workerCostResourceCount.ResourceCount * modifier);
+                Level.Level.Instance.ModifyResourceCount(resourceCost.Resource, resourceCost.ResourceCount * modifier);
             }
         }
 
@@ -222,7 +222,7 @@ namespace Belmera.Game.TaskManagement
                             continue;
                         foreach (TaskCost taskCost in taskInQueue.WorkerCosts)
                         {
-                            if (!taskWorker.WorkerResource.CanActAS(taskCost.Resource))
+                            if (!taskWorker.WorkerResource.CanActAs(taskCost.Resource))
                                 continue;
                             Tuple<WorkWaypoint, float> nearestFreeWaypointWithDistance =
                                 taskInQueue.Target.GetComponent<WorkWaypointComponent>()
@@ -258,14 +258,14 @@ namespace Belmera.Game.TaskManagement
         }
         
         /// <summary>
-        /// Unlike the assignment loop, this needs an exact resource match; CanActAS is not
+        /// Unlike the assignment loop, this needs an exact resource match; CanActAs is not
         /// consulted.
         /// </summary>
-        public bool HasFreeWorkers(WorkerResource WorkerResource)
+        public bool HasFreeWorkers(WorkerResource workerResource)
         {
             foreach (WorkerComponent taskWorker in _taskWorkers)
             {
-                if (taskWorker.WorkerResource == WorkerResource && taskWorker.IsFree())
+                if (taskWorker.WorkerResource == workerResource && taskWorker.IsFree())
                     return true;
             }
             return false;

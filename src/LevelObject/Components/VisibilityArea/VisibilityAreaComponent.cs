@@ -24,7 +24,7 @@ namespace Belmera.Game.LevelObject.Components.VisibilityArea
 		{
 			base.OnActivationComplete();
 			UpdateAffectedObjects();
-			Utils.Singleton.SceneSingleton<EventManager>.Instance.DispatchEvent(new VisibilityAreComponentEvent(VisibilityAreComponentEventType.Activate, this));
+			Utils.Singleton.SceneSingleton<EventManager>.Instance.DispatchEvent(new VisibilityAreaComponentEvent(VisibilityAreaComponentEventType.Activate, this));
 		}
 		protected override void DeactivateCurrentState()
 		{
@@ -37,7 +37,7 @@ namespace Belmera.Game.LevelObject.Components.VisibilityArea
 			}
 
 			// The null-conditional covers teardown, when the event manager may already be gone.
-			Utils.Singleton.SceneSingleton<EventManager>.Instance?.DispatchEvent(new VisibilityAreComponentEvent(VisibilityAreComponentEventType.Diactivate, this));
+			Utils.Singleton.SceneSingleton<EventManager>.Instance?.DispatchEvent(new VisibilityAreaComponentEvent(VisibilityAreaComponentEventType.Diactivate, this));
 		}
 
 		protected override void OnAreasChanged()

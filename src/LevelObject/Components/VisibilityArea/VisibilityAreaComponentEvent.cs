@@ -7,9 +7,9 @@ namespace Belmera.Game.LevelObject.Components.VisibilityArea
     /// Event raised for a visibility area component; the subtype says what happened and the target
     /// is the area that raised it.
     /// </summary>
-    public class VisibilityAreComponentEvent : BaseEvent<VisibilityAreComponentEventType, VisibilityAreaComponent>
+    public class VisibilityAreaComponentEvent : BaseEvent<VisibilityAreaComponentEventType, VisibilityAreaComponent>
     {
-        public VisibilityAreComponentEvent(VisibilityAreComponentEventType eventSubtype,
+        public VisibilityAreaComponentEvent(VisibilityAreaComponentEventType eventSubtype,
             VisibilityAreaComponent target)
         {
             EventSubtype = eventSubtype;

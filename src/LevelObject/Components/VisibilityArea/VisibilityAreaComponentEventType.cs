@@ -1,6 +1,6 @@
 namespace Belmera.Game.LevelObject.Components.VisibilityArea
 {
-    public enum VisibilityAreComponentEventType
+    public enum VisibilityAreaComponentEventType
     {
         Activate,
         Diactivate
