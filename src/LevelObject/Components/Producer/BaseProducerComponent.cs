@@ -126,7 +126,7 @@ namespace Belmera.Game.LevelObject.Components.Producer
             {
                 // Wait to smooth updating
                 yield return waitForTime;
-                var lastTime = Time.time - _lastStepTime;
+                var elapsedTime = Time.time - _lastStepTime;
                 _lastStepTime = Time.time;
 
                 // Production stops for good once the level is complete.
@@ -137,7 +137,7 @@ namespace Belmera.Game.LevelObject.Components.Producer
 
                 // Time.timeScale only speeds production when above 1; slowdowns are ignored.
                 // Example: 0.1 s at scale 2 with Time 4 and modifier 1.5 adds 0.075.
-                _progress += lastTime * (Time.timeScale > 1 ? Time.timeScale : 1) / CurrentState.Time * SpeedModifier;
+                _progress += elapsedTime * (Time.timeScale > 1 ? Time.timeScale : 1) / CurrentState.Time * SpeedModifier;
 
                 if (_progress >= 1f)
                 {

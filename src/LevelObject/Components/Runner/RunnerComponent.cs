@@ -250,10 +250,8 @@ namespace Belmera.Game.LevelObject.Components.Runner
         /// <param name="bonusEvent"></param>
         private void OnBonusEvent(BonusEvent bonusEvent)
         {
-            if (!(bonusEvent.Target is RunnerSpeedBonus))
+            if (!(bonusEvent.Target is RunnerSpeedBonus bonus))
                 return;
-
-            var bonus = (RunnerSpeedBonus) bonusEvent.Target;
 
             if (bonus == null || !bonus.IsLevelObjectAffected(LevelObject))
                 return;
@@ -367,7 +365,7 @@ namespace Belmera.Game.LevelObject.Components.Runner
                 IWaypoint nextNextWaypoint = null;
                 // Removes the start cell; relies on the path never being empty.
                 var nextWaypoint = _runnerWay.Pop();
-                var skipWayPoint = false;
+                var blockerReached = false;
                 var distanceToNextWaypoint = 0f;
 
                 // Skips cells already visited or already within tolerance, so the runner heads for
@@ -395,11 +393,11 @@ namespace Belmera.Game.LevelObject.Components.Runner
                     if (!nextWaypoint.Blocker || !distanceInToleranceRange)
                         continue;
 
-                    skipWayPoint = true;
+                    blockerReached = true;
                     break;
                 }
 
-                if (skipWayPoint)
+                if (blockerReached)
                 {
                     SceneSingleton<EventManager>.Instance.DispatchEvent(new RunnerComponentEvent(RunnerComponentEventType.RoadBlockerReached, this));
                     yield return waitForSeconds;
@@ -413,19 +411,19 @@ namespace Belmera.Game.LevelObject.Components.Runner
                     yield break;
                 }
 
-                var lastTime = Time.time - _lastStepTime;
+                var elapsedTime = Time.time - _lastStepTime;
                 _lastStepTime = Time.time;
                 // The speed comes from the first speed parameter whose tags match the next cell, 0
                 // when none match. Fast-forward speeds up movement, but slow-down is ignored.
                 // Example: 2 × 0.013 s × 1 × 1.5 gives a step of 0.039.
-                var step = CurrentState.GetSpeedForTags(nextWaypoint.Tags) * lastTime * (Time.timeScale > 1f ? Time.timeScale : 1f) * _resultSpeedBonus;
+                var step = CurrentState.GetSpeedForTags(nextWaypoint.Tags) * elapsedTime * (Time.timeScale > 1f ? Time.timeScale : 1f) * _resultSpeedBonus;
                 // Moves the tracked waypoint, then removes its offset so the transform stays
                 // aligned with the waypoint.
                 var newPosition = Vector3.MoveTowards(Waypoint.Position, nextWaypoint.Position, step) - Waypoint.RelativePosition;
 
                 if (_animator != null)
                 {
-                    var availableNow = nextWaypoint.Position - Waypoint.Position;
+                    var facingDirection = nextWaypoint.Position - Waypoint.Position;
                 
                     // Near the next cell the facing starts turning toward the following cell so
                     // the turn looks smooth.
@@ -433,19 +431,19 @@ namespace Belmera.Game.LevelObject.Components.Runner
                     {
                         // Turn progress measured from the end of the tolerance range, in units of
                         // the current radius.
-                        var progress = ((distanceToNextWaypoint - Waypoint.ToleranceRadius - nextWaypoint.ToleranceRadius) / (Waypoint.ToleranceRadius * 1f));
-                        availableNow = Vector3.Lerp(nextNextWaypoint.Position, nextWaypoint.Position, progress) - Waypoint.Position;
+                        var progress = (distanceToNextWaypoint - Waypoint.ToleranceRadius - nextWaypoint.ToleranceRadius) / Waypoint.ToleranceRadius;
+                        facingDirection = Vector3.Lerp(nextNextWaypoint.Position, nextWaypoint.Position, progress) - Waypoint.Position;
                     }
                 
                     if (_resetRotationPoint)
                     {
                         _resetRotationPoint = false;
-                        _currentRotationPoint = availableNow;
+                        _currentRotationPoint = facingDirection;
                     }
                     else
                     {
                         // Blends 20% per tick so direction changes in the animator stay smooth.
-                        _currentRotationPoint = Vector3.Lerp(_currentRotationPoint, availableNow, 0.2f);
+                        _currentRotationPoint = Vector3.Lerp(_currentRotationPoint, facingDirection, 0.2f);
                     }
 
                     if (!string.IsNullOrEmpty(_animatorVelocityXParameter))

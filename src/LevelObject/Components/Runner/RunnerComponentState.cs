@@ -43,10 +43,10 @@ namespace Belmera.Game.LevelObject.Components.Runner
         public float GetSpeedForTags(ITagCollection tagCollection)
         {
             // The first match wins, so the order of the list sets priority when tags overlap.
-            foreach (var keyValuePair in _speedParameters)
+            foreach (var speedParameter in _speedParameters)
             {
-                if (keyValuePair.Tags.HasIntersection(tagCollection))
-                    return keyValuePair.Speed;
+                if (speedParameter.Tags.HasIntersection(tagCollection))
+                    return speedParameter.Speed;
             }
 
             // With no match the speed is 0 and the runner does not move.

@@ -130,10 +130,8 @@ namespace Belmera.Game.LevelObject.Components.Worker
         {
             // Ignores non-speed bonuses and bonuses that do not affect this object, then
             // recomputes from all bonuses rather than applying one.
-            if (!(bonusEvent.Target is WorkerSpeedBonus workerSpeedBonus))
+            if (!(bonusEvent.Target is WorkerSpeedBonus bonus))
                 return;
-            
-            var bonus = (WorkerSpeedBonus) bonusEvent.Target;
 
             if (bonus == null || !bonus.IsLevelObjectAffected(LevelObject))
                 return;

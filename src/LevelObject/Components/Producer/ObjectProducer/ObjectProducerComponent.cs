@@ -111,9 +111,9 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
         {
             // Objects are spread over the waypoints in turn and wrap round; there must be at least
             // one waypoint.
-            var waypoint = _waypointComponent.Waypoints.GetEnumerator();
+            var waypointEnumerator = _waypointComponent.Waypoints.GetEnumerator();
 
-            waypoint.MoveNext();
+            waypointEnumerator.MoveNext();
 
             foreach (var producedObject in CurrentState.Objects)
             {
@@ -122,7 +122,7 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
                         producedObject.ProducedObject.GetComponent<CachablePrefab>(), transform.parent);
 
                 // An empty waypoint list leaves Current undefined here.
-                producedObjectInstance.transform.position = waypoint.Current.Position;
+                producedObjectInstance.transform.position = waypointEnumerator.Current.Position;
 
                 _producedObjects.Add(producedObjectInstance);
 
@@ -134,10 +134,10 @@ namespace Belmera.Game.LevelObject.Components.Producer.ObjectProducer
                 }
 
                 // Wrap back to the first waypoint once every waypoint has been used.
-                if (waypoint.MoveNext() == false)
+                if (!waypointEnumerator.MoveNext())
                 {
-                    waypoint.Reset();
-                    waypoint.MoveNext();
+                    waypointEnumerator.Reset();
+                    waypointEnumerator.MoveNext();
                 }
             }
 

@@ -52,10 +52,8 @@ namespace Belmera.Game.LevelObject.Components.Producer.ResourceValueProducer
         /// <param name="bonusEvent"></param>
         private void OnBonusEvent(BonusEvent bonusEvent)
         {
-            if (!(bonusEvent.Target is ResourceValueProducerSpeedBonus))
+            if (!(bonusEvent.Target is ResourceValueProducerSpeedBonus bonus))
                 return;
-
-            var bonus = (ResourceValueProducerSpeedBonus) bonusEvent.Target;
 
             if (bonus == null || !bonus.IsLevelObjectAffected(LevelObject))
                 return;

@@ -43,14 +43,14 @@ namespace Belmera.Game.LevelObject.Components.Work.Waypoint
                     continue;
 
                 Stack<IWaypoint> path = null;
-                float foundedDistance = SceneSingleton<Road.Road>.Instance.GetDistanceAndFillPath(waypoint,
+                float foundDistance = SceneSingleton<Road.Road>.Instance.GetDistanceAndFillPath(waypoint,
                     runnerComponent.Waypoint, runnerTags, ref path, allowBlocked);
 
                 // Ties keep the earlier spot, so list order decides between equal distances.
-                if (foundedDistance >= distance)
+                if (foundDistance >= distance)
                     continue;
 
-                distance = foundedDistance;
+                distance = foundDistance;
                 result = waypoint;
             }
 
