@@ -74,7 +74,7 @@ namespace Belmera.Game.Level
 
         protected override void CheckComplete()
         {
-            if (CurrentCount >= NeededCount && IsComplete == false)
+            if (CurrentCount >= NeededCount && !IsComplete)
             {
                 IsComplete = true;
                 SceneSingleton<EventManager>.Instance.DispatchEvent(new LevelConditionEvent(LevelConditionEventType.Complete, this));

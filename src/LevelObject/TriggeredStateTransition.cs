@@ -66,12 +66,12 @@ namespace Belmera.Game.LevelObject
         /// </summary>
         public void SetupTriggerHandler(LevelObject owner)
         {
-            var triggerWithLO = _trigger as ITriggerWithLevelObject;
+            var triggerWithLevelObject = _trigger as ITriggerWithLevelObject;
             // TriggerOwner handlers need the owner to match events, and the parameterless
             // GetHandler throws for that type.
-            if (triggerWithLO != null && triggerWithLO.TargetType == TriggerWithLevelObjectType.TriggerOwner)
+            if (triggerWithLevelObject != null && triggerWithLevelObject.TargetType == TriggerWithLevelObjectType.TriggerOwner)
             {
-                _triggerHandler = triggerWithLO.GetHandler(owner);
+                _triggerHandler = triggerWithLevelObject.GetHandler(owner);
                 return;
             }
 

@@ -435,21 +435,21 @@ namespace Belmera.Game.Road
         /// Picks at random until it finds an open, reachable point, and every try runs a full path
         /// search. It gives null when no such point exists, or when _waypoints is empty.
         /// </summary>
-        public IWaypoint GetRandomWaypoint(IWaypoint startPosition, IReadOnlyCollection<string> withTags)
+        public IWaypoint GetRandomWaypoint(IWaypoint startPoint, IReadOnlyCollection<string> withTags)
         {
-            if (startPosition == null)
+            if (startPoint == null)
             {
                 return null;
             }
 
-            if (!_waypoints.Any(point => point.ReplaceConnections && !point.Blocker && HasPath(startPosition, point, withTags)))
+            if (!_waypoints.Any(point => point.ReplaceConnections && !point.Blocker && HasPath(startPoint, point, withTags)))
             {
                 return null;
             }
 
             IWaypoint targetPoint = null;
             while (targetPoint == null || !targetPoint.ReplaceConnections || targetPoint.Blocker ||
-                   !HasPath(startPosition, targetPoint, withTags))
+                   !HasPath(startPoint, targetPoint, withTags))
             {
                 targetPoint = _waypoints.ElementAt(UnityEngine.Random.Range(0, _waypoints.Count));
             }
@@ -462,10 +462,10 @@ namespace Belmera.Game.Road
         /// skipped, while allowBlocked only relaxes blockers along the way. An unreachable target
         /// scores float.MaxValue and can never win.
         /// </summary>
-        public IWaypoint GetWaypointContainingTags(IWaypoint startPosition, IReadOnlyCollection<string> restrictWayTo,
+        public IWaypoint GetWaypointContainingTags(IWaypoint startPoint, IReadOnlyCollection<string> restrictWayTo,
             IReadOnlyCollection<string> targetPointTags, bool allowBlocked = false)
         {
-            if (startPosition == null)
+            if (startPoint == null)
             {
                 return null;
             }
@@ -480,7 +480,7 @@ namespace Belmera.Game.Road
                     continue;
                 }
 
-                var currDistance = GetDistanceAndFillPath(startPosition, point, restrictWayTo, ref path, allowBlocked);
+                var currDistance = GetDistanceAndFillPath(startPoint, point, restrictWayTo, ref path, allowBlocked);
                 if (!(currDistance < minDistance))
                 {
                     continue;
@@ -750,7 +750,7 @@ namespace Belmera.Game.Road
                 Gizmos.color = ColorHash.GetHashColor(tag);
                 foreach (var neighbor in waypoint.Neighbors)
                 {
-                    if (!neighbor.Tags.Contains(_debugAllTags[_debugSelectedTagId].Yield()))
+                    if (!neighbor.Tags.Contains(tag.Yield()))
                     {
                         continue;
                     }

@@ -38,14 +38,12 @@ namespace Belmera.Game.Sorting
                 return 0;
             }
 
-            var compareResult = 1;
-            
             if (transform.position.y < other.transform.position.y) {
-                return compareResult;
+                return 1;
             }
 
             if (transform.position.y > other.transform.position.y) {
-                return -1 * compareResult;
+                return -1;
             }
 
             return 0;

@@ -33,9 +33,9 @@ namespace Belmera.Game.TaskManagement
                 if (!levelObject.CurrentState.Tasks.Contains(_task)) {
                     continue;
                 }
-                var waypoint = levelObject.GetComponent<WorkWaypointComponent>();
+                var workWaypointComponent = levelObject.GetComponent<WorkWaypointComponent>();
                 // Objects without a work waypoint never count.
-                if (waypoint == null || !waypoint.Active || waypoint.Blocked) {
+                if (workWaypointComponent == null || !workWaypointComponent.Active || workWaypointComponent.Blocked) {
                     continue;
                 }
 

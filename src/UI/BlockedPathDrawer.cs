@@ -114,10 +114,10 @@ namespace Belmera.Game.UI
                 {
                     if (!samePoint)
                     {
-                        var point = nowIsBlocked ? PrefabsCache.Instance.GetCachedInstanceForPrefab(_blockedIconCachable) : PrefabsCache.Instance.GetCachedInstanceForPrefab(_freeIconCachable);
-                        point.transform.SetParent(transform, false);
-                        point.transform.position = nextPointPosition;
-                        _points.Add(point.GetComponent<CachablePrefab>());
+                        var icon = nowIsBlocked ? PrefabsCache.Instance.GetCachedInstanceForPrefab(_blockedIconCachable) : PrefabsCache.Instance.GetCachedInstanceForPrefab(_freeIconCachable);
+                        icon.transform.SetParent(transform, false);
+                        icon.transform.position = nextPointPosition;
+                        _points.Add(icon.GetComponent<CachablePrefab>());
                     }
                     pathPosition = Vector3.MoveTowards(pathPosition, fullPath.Peek().Position, 0.4f);
                     var moveNextPointPosition = Vector3.MoveTowards(nextPointPosition, fullPath.Peek().Position, 0.5f);

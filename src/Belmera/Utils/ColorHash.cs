@@ -20,14 +20,14 @@ namespace Belmera.Utils
                 return ColorsHashDictionary[inputString];
 
             // GetNumericValue gives -1 for non-digit characters, so letters lower the sum.
-            var num = inputString.Select((t, i) => char.GetNumericValue(inputString, i)).Sum();
+            var digitSum = inputString.Select((t, i) => char.GetNumericValue(inputString, i)).Sum();
 
             var decSep = Thread.CurrentThread.CurrentCulture.NumberFormat.NumberDecimalSeparator;
             // The decimal separator is taken from the current culture so float.Parse accepts the
             // built string there; the digits from index 6 of the sine text become the fraction.
-            var r = float.Parse("0" + decSep + Sin(num + 1).ToString().PadLeft(7, '0').Substring(6));
-            var g = float.Parse("0" + decSep + Sin(num + 2).ToString().PadLeft(7, '0').Substring(6));
-            var b = float.Parse("0" + decSep + Sin(num + 3).ToString().PadLeft(7, '0').Substring(6));
+            var r = float.Parse("0" + decSep + Sin(digitSum + 1).ToString().PadLeft(7, '0').Substring(6));
+            var g = float.Parse("0" + decSep + Sin(digitSum + 2).ToString().PadLeft(7, '0').Substring(6));
+            var b = float.Parse("0" + decSep + Sin(digitSum + 3).ToString().PadLeft(7, '0').Substring(6));
             
             ColorsHashDictionary.Add(inputString,new Color(r, g, b));
 

@@ -37,14 +37,14 @@ namespace Belmera.Game.LevelObject.Components.Passenger
             EventManager.Instance?.RemoveEventListener<TransportComponentEvent>(OnTransportEvent);
         }
 
-        private void OnTransportEvent(TransportComponentEvent baseEvent)
+        private void OnTransportEvent(TransportComponentEvent transportEvent)
         {
             if (CurrentState == null)
             {
                 return;
             }
 
-            var transportComponent = baseEvent.Target;
+            var transportComponent = transportEvent.Target;
 
             // Transports whose tags share nothing with TransportTags are ignored.
             if (!CurrentState.TransportTags.HasIntersection(transportComponent.LevelObject.TagCollection))
@@ -52,7 +52,7 @@ namespace Belmera.Game.LevelObject.Components.Passenger
                 return;
             }
 
-            switch (baseEvent.EventSubtype)
+            switch (transportEvent.EventSubtype)
             {
                 case TransportComponentEventType.LandingStarted:
                     // The passenger point is local, so it is rotated and offset into world space
@@ -86,7 +86,7 @@ namespace Belmera.Game.LevelObject.Components.Passenger
                 case TransportComponentEventType.UnloadingStarted:
                     // Only the transport this passenger rode reacts; unloads of other transports
                     // are ignored.
-                    if (baseEvent.Target != _transport)
+                    if (transportEvent.Target != _transport)
                     {
                         break;
                     }
