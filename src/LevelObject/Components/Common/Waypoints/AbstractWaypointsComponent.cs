@@ -98,7 +98,7 @@ namespace Belmera.Game.LevelObject.Components.Common.Waypoints
                     newBlocked = true;
                     foreach (var waypoint in CurrentState.Waypoints)
                     {
-                        if ((SceneSingleton<Game.Road.Road>.Instance.GetWaypointContainingTags(waypoint, PossibleWayTags, CurrentState.BasePointTagCollection))==null)
+                        if (SceneSingleton<Game.Road.Road>.Instance.GetWaypointContainingTags(waypoint, PossibleWayTags, CurrentState.BasePointTagCollection) == null)
                             continue;
                         newBlocked = false;
                         break;
