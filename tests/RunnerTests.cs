@@ -145,7 +145,7 @@ namespace Belmera.Game.Tests
                 i => i == 0 ? new[] { "road", "base" } : i == 4 ? new[] { "road", "market" } : new[] { "road" });
             var runner = BuildRunner(new Vector3(2, 0), ToBase(),
                 RunnerState(RunnerStateType.TaggedWaypoint, "ToMarket", ("_targetWaypointTags", Tags("market"))));
-            runner.LevelObject.States.First().Transitions.Add(Transition(
+            ((List<LevelObjectState>)GetField(runner.LevelObject, "_states"))[0].Transitions.Add(Transition(
                 Trigger<RunnerComponentTrigger>(EventType.CompleteRunning, 1, TriggerWithLevelObjectType.TriggerOwner), "ToMarket"));
             Tick(0.02f);
             Run(4f);

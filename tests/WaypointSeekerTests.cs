@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Belmera.Game.LevelObject;
 using Belmera.Game.LevelObject.Components.WaypointSeekingArea;
@@ -50,7 +51,7 @@ namespace Belmera.Game.Tests
         {
             BuildPoint(1, 2, "water");
             var seeker = BuildSeeker(new Vector3(0, 2), 0, new Vector3(1, 0));
-            seeker.LevelObject.States.First().Transitions.Add(Transition(Trigger<WaypointSeekerComponentTrigger>(
+            ((List<LevelObjectState>)GetField(seeker.LevelObject, "_states"))[0].Transitions.Add(Transition(Trigger<WaypointSeekerComponentTrigger>(
                 WaypointSeekerComponentEventType.WaypointFound, 1, TriggerWithLevelObjectType.TriggerOwner), "Done"));
             var changes = Record<LevelObjectEvent>();
             Tick(0.02f);

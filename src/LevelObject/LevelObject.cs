@@ -42,7 +42,6 @@ namespace Belmera.Game.LevelObject
         public int PrefabId => _prefabId;
         public int InstanceId => _instanceId;
         public ITagCollection TagCollection => _tags;
-        public IEnumerable<LevelObjectState> States => _states;
         public LevelObjectState CurrentState { get; private set; }
 
         public string CurrentStateName

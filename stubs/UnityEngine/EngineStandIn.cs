@@ -153,11 +153,6 @@ namespace UnityEngine
             Input.QueueMouseButton(button, screenPosition);
         }
 
-        public static void PressKey(KeyCode key)
-        {
-            Input.QueueKey(key);
-        }
-
         internal static void DeferDestroy(Object obj)
         {
             if (!PendingDestroys.Contains(obj))

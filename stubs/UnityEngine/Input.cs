@@ -1,24 +1,17 @@
-// Stand-in for the Unity engine: Input (presses queued by EngineStandIn, seen during one frame) and KeyCode.
+// Stand-in for the Unity engine: Input (mouse presses queued by EngineStandIn, seen during one frame; no key is ever down) and KeyCode.
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32,
-        R = 114,
-        Mouse0 = 323
+        R = 114
     }
 
     public static class Input
     {
         private static readonly HashSet<int> QueuedButtons = new HashSet<int>();
-        private static readonly HashSet<KeyCode> QueuedKeys = new HashSet<KeyCode>();
         private static readonly HashSet<int> Buttons = new HashSet<int>();
-        private static readonly HashSet<KeyCode> Keys = new HashSet<KeyCode>();
         private static Vector3 s_queuedMousePosition;
 
         public static Vector3 mousePosition { get; private set; }
@@ -30,18 +23,13 @@ namespace UnityEngine
 
         public static bool GetKeyDown(KeyCode key)
         {
-            return Keys.Contains(key);
+            return false;
         }
 
         internal static void QueueMouseButton(int button, Vector3 screenPosition)
         {
             QueuedButtons.Add(button);
             s_queuedMousePosition = screenPosition;
-        }
-
-        internal static void QueueKey(KeyCode key)
-        {
-            QueuedKeys.Add(key);
         }
 
         internal static void BeginFrame()
@@ -51,21 +39,17 @@ namespace UnityEngine
                 mousePosition = s_queuedMousePosition;
             }
             Buttons.UnionWith(QueuedButtons);
-            Keys.UnionWith(QueuedKeys);
             QueuedButtons.Clear();
-            QueuedKeys.Clear();
         }
 
         internal static void EndFrame()
         {
             Buttons.Clear();
-            Keys.Clear();
         }
 
         internal static void Reset()
         {
             QueuedButtons.Clear();
-            QueuedKeys.Clear();
             EndFrame();
             mousePosition = Vector3.zero;
             s_queuedMousePosition = Vector3.zero;

@@ -228,11 +228,6 @@ namespace UnityEngine
             return method;
         }
 
-        public static bool Has(Object target, string name)
-        {
-            return Find(target.GetType(), name) != null;
-        }
-
         public static void Send(Object target, string name)
         {
             var method = Find(target.GetType(), name);
